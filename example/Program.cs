@@ -109,10 +109,10 @@ public static class Program
 			s.Append("   ");
 			for (int col = 0; col < 7; col++)
 				s.Append(col.ToString().PadLeft(6));
-			for (int i = 0; GameObject.Find("Cell " + i) != null; i++) {
+			GameObject cell;
+			for (int i = 0; (cell = GameObject.Find("Cell " + i)) != null; i++) {
 				if (i % 7 == 0)
 					s.Append("\n" + (i / 7).ToString().PadLeft(3));
-				GameObject cell = GameObject.Find("Cell " + i);
 				string value = Value(cell) ?? ".";
 				s.Append((cell.GetComponent<Animator>().enabled ? "[" + value + "]" : value + " ").PadLeft(6));
 			}

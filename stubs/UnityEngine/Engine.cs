@@ -251,7 +251,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return 1f / 60; } }
-		public static float time { get { return (float)Engine.now; } }
 	}
 
 	public enum KeyCode { Escape, Z }
