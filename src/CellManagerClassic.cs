@@ -72,7 +72,8 @@ public class CellManagerClassic : MonoBehaviour {
 		// Re-armed after being read, so a merge's veto covers this move only.
 		_allowgen = true;
 		yield return new WaitForSeconds(0.1f);
-		GameManagerClassic.PublicBlocker.SetActive(false);
+		// While paused the blocker stays up.
+		GameManagerClassic.PublicBlocker.SetActive(GameManagerClassicCall.GetComponent<GameManagerClassic>().PauseScreen.active);
 	}
 	void OnMouseDown(){
 		if(GameManagerClassic.clickedobject1 == null && gameObject.transform.childCount > 0){

@@ -82,8 +82,8 @@ public class CellManagerExtreme : MonoBehaviour {
 
 		yield return new WaitForSeconds(0.1f);
 		// The blocker stays up until the spawn is done, so no click can start a second move
-		// mid-sequence.
-		GameManagerExtreme.PublicBlocker.SetActive(false);
+		// mid-sequence, and while paused.
+		GameManagerExtreme.PublicBlocker.SetActive(GameManagerExtremeCall.GetComponent<GameManagerExtreme>().PauseScreen.active);
 	}
 	void OnMouseDown(){
 		if(GameManagerExtreme.clickedobject1 == null && gameObject.transform.childCount > 0){

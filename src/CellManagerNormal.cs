@@ -75,7 +75,8 @@ public class CellManagerNormal : MonoBehaviour {
 		// Reset after use, so a merge suppresses the spawn for this move only.
 		_allowgen = true;
 		yield return new WaitForSeconds(0.1f);
-		GameManagerNormal.PublicBlocker.SetActive(false);
+		// While paused the blocker stays up.
+		GameManagerNormal.PublicBlocker.SetActive(GameManagerNormalCall.GetComponent<GameManagerNormal>().PauseScreen.active);
 	}
 	void OnMouseDown(){
 		if(GameManagerNormal.clickedobject1 == null && gameObject.transform.childCount > 0){

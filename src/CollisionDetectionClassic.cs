@@ -36,6 +36,8 @@ public class CollisionDetectionClassic : MonoBehaviour {
 				// CellManagerClassic makes after its 1.1 s delay is skipped.
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				// A group that parted during the wait, leaving fewer than four, does not merge.
+				if(FinalList.Count < 4){ yield break; }
 				// GameManagerClassic reads the value and the flag. The value is set first, so the
 				// flag never signals with a stale value.
 				GameManagerClassic._generatenewnumerstring = "1";
@@ -43,71 +45,85 @@ public class CollisionDetectionClassic : MonoBehaviour {
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "2"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "2";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "4"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "4";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "8"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "8";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "16"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "16";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "32"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "32";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "64"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "64";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "128"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "128";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "256"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "256";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "512"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "512";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "1024"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "1024";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "2048"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "2048";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "4096"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "4096";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "8192"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "8192";
 				GameManagerClassic._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "16384"){
 				CellManagerClassic._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerClassic._generatenewnumerstring = "16384";
 				GameManagerClassic._genratenewnumberbool = true;
 			}
@@ -145,7 +161,8 @@ public class CollisionDetectionClassic : MonoBehaviour {
 	/// dropped, so stale members can't reach the count of 4.
 	/// </summary>
 	void OnTriggerExit2D(Collider2D other){
-		for(int i=0;i<GetComponent<CollisionDetectionClassic>().FinalList.Count;i++){
+		// From the end, so taking this tile out of its own list skips no partner.
+		for(int i=GetComponent<CollisionDetectionClassic>().FinalList.Count-1;i>=0;i--){
 			if(GetComponent<CollisionDetectionClassic>().FinalList[i].GetComponent<CollisionDetectionClassic>().FinalList.Contains(gameObject)){
 				GetComponent<CollisionDetectionClassic>().FinalList[i].GetComponent<CollisionDetectionClassic>().FinalList.Remove(gameObject);
 			}

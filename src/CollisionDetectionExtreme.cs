@@ -34,76 +34,92 @@ public class CollisionDetectionExtreme : MonoBehaviour {
 				// random tile after its 1.1 s delay.
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				// A group that parted during the wait, leaving fewer than four, does not merge.
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "1";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "2"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "2";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "4"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "4";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "8"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "8";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "16"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "16";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "32"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "32";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "64"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "64";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "128"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "128";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "256"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "256";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "512"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "512";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "1024"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "1024";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "2048"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "2048";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "4096"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "4096";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "8192"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "8192";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}if(FinalList[0].name.Trim(new char[] {'C','l','o','n','e','(',')'}) == "16384"){
 				CellManagerExtreme._allowgen = false;
 				yield return new WaitForSeconds(1.0f);
+				if(FinalList.Count < 4){ yield break; }
 				GameManagerExtreme._generatenewnumerstring = "16384";
 				GameManagerExtreme._genratenewnumberbool = true;
 			}
@@ -140,7 +156,8 @@ public class CollisionDetectionExtreme : MonoBehaviour {
 	/// groups are rebuilt from current contacts.
 	/// </summary>
 	void OnTriggerExit2D(Collider2D other){
-		for(int i=0;i<GetComponent<CollisionDetectionExtreme>().FinalList.Count;i++){
+		// From the end, so taking this tile out of its own list skips no partner.
+		for(int i=GetComponent<CollisionDetectionExtreme>().FinalList.Count-1;i>=0;i--){
 			if(GetComponent<CollisionDetectionExtreme>().FinalList[i].GetComponent<CollisionDetectionExtreme>().FinalList.Contains(gameObject)){
 				GetComponent<CollisionDetectionExtreme>().FinalList[i].GetComponent<CollisionDetectionExtreme>().FinalList.Remove(gameObject);
 			}

@@ -38,6 +38,8 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				// The one-second wait lets the explosion and sound start before the manager is
 				// told which value merged.
 				yield return new WaitForSeconds (1f); 
+				// A group that parted during the wait, leaving fewer than four, does not merge.
+				if (FinalList.Count < 4) { yield break; }
 
 				// The string names the value that merged, not the result; the manager maps "1" to
 				// a 4 tile.
@@ -50,6 +52,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "2"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -60,6 +63,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "4"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -70,6 +74,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "8"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -80,6 +85,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "16"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -90,6 +96,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f);
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "32"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -100,6 +107,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "64"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -110,6 +118,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "128"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -120,6 +129,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "256"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -130,6 +140,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "512"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -140,6 +151,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "1024"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -150,6 +162,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "2048"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -160,6 +173,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "4096"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -170,6 +184,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "8192"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -180,6 +195,7 @@ public class CollisionDetectionNormal : MonoBehaviour {
 				CellManagerNormal._allowgen = false;
 
 				yield return new WaitForSeconds (1f); 
+				if (FinalList.Count < 4) { yield break; }
 
 				GameManagerNormal._generatenewnumerstring = "16384"; 
 				GameManagerNormal._genratenewnumberbool = true;
@@ -243,7 +259,8 @@ public class CollisionDetectionNormal : MonoBehaviour {
 	/// </summary>
 	void OnTriggerExit2D(Collider2D other){
 
-		for (int i = 0; i < GetComponent<CollisionDetectionNormal> ().FinalList.Count; i++) {
+		// From the end, so taking this tile out of its own list skips no partner.
+		for (int i = GetComponent<CollisionDetectionNormal> ().FinalList.Count - 1; i >= 0; i--) {
 
 			if (GetComponent<CollisionDetectionNormal> ().FinalList [i].GetComponent<CollisionDetectionNormal> ().FinalList.Contains (gameObject)) {
 

@@ -109,7 +109,7 @@ public class GameManagerClassic : MonoBehaviour {
 		temList5 = temList7.OrderBy (x => rnd.Next()).ToList ();
 
 		// An empty board gets 10 tiles, a board with 10 or more free cells gets 3, 5 to 9 free
-		// gets 2, and fewer gets 1. With 0 free, indexing temList5[0] fails.
+		// gets 2, and fewer gets 1. With 0 free, nothing spawns.
 		if (temList5.Count == 38) { 
 
 			for (int t = 0; t < 10; t++) {
@@ -150,7 +150,7 @@ public class GameManagerClassic : MonoBehaviour {
 
 		} else if (temList5.Count >= 0 && temList5.Count < 3) {
 
-			for (int t = 0; t < 1; t++) {
+			for (int t = 0; t < 1 && t < temList5.Count; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
 				genNewGameObject.transform.parent = temList5 [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
@@ -165,8 +165,10 @@ public class GameManagerClassic : MonoBehaviour {
 	}
 
 	IEnumerator ShowGameOverScreen(){
-		// The board is counted before the wait, so tiles that merge during that second are still
-		// counted as present.
+		yield return new WaitForSeconds (1f); 
+
+		// The board is counted after the wait, so cells that a merge freed during that second
+		// count as free.
 		int count = 0; 
 
 		for (int i = 0; i < 38; i++) { 
@@ -174,8 +176,6 @@ public class GameManagerClassic : MonoBehaviour {
 				count++;  
 			} 
 		}
-
-		yield return new WaitForSeconds (1f); 
 
 		// The game is over only when all 38 holders are filled.
 		if (count == 38){
@@ -305,7 +305,7 @@ public class GameManagerClassic : MonoBehaviour {
 			// still holds the one from an earlier merge.
 			newNum = Instantiate (Number16384Prefab); 
 
-			Score = Score + 16386;
+			Score = Score + 16384;
 
 			GameObject.Find ("txtScore").GetComponent<Text> ().text = Score.ToString (); 
 
@@ -313,7 +313,7 @@ public class GameManagerClassic : MonoBehaviour {
 
 			newNum = Instantiate (Number16384Prefab); 
 
-			Score = Score + 16386;
+			Score = Score + 16384;
 
 			GameObject.Find ("txtScore").GetComponent<Text> ().text = Score.ToString (); 
 
@@ -321,7 +321,7 @@ public class GameManagerClassic : MonoBehaviour {
 			
 			newNum = Instantiate (Number16384Prefab);
 
-			Score = Score + 16386;
+			Score = Score + 16384;
 
 			GameObject.Find ("txtScore").GetComponent<Text> ().text = Score.ToString (); 
 
@@ -374,7 +374,8 @@ public class GameManagerClassic : MonoBehaviour {
 		Destroy (Scoretxt); 
 		Destroy (Explosion); 
 
-		Blocker.SetActive (false); 
+		// While paused the blocker stays up.
+		Blocker.SetActive (PauseScreen.active); 
 	}
 
 	void Update()

@@ -119,8 +119,7 @@ public class GameManagerExtreme : MonoBehaviour {
 		// are random distinct cells.
 		FinalHolders = ObjectsAvailable.OrderBy(x => rnd.Next()).ToList();
 		// Spawn count depends on how many cells are empty: 15 on a fresh board, 5 for 20 to 55, 3
-		// for 5 to 19, 2 for 3 or 4, 1 for fewer than 3. With 0 empty cells the single spawn
-		// indexes an empty list and throws.
+		// for 5 to 19, 2 for 3 or 4, 1 for fewer than 3. With 0 empty cells nothing spawns.
 		if(FinalHolders.Count == 56){
 			for(int x=0;x<15;x++){
 				int rnd1 = UnityEngine.Random.Range(0,4);
@@ -154,7 +153,7 @@ public class GameManagerExtreme : MonoBehaviour {
 				newNum.transform.localScale = new Vector3(3,3,1);
 			}
 		}else if(FinalHolders.Count >=0 && FinalHolders.Count < 3){
-			for(int x=0;x<1;x++){
+			for(int x=0;x<1 && x<FinalHolders.Count;x++){
 				int rnd1 = UnityEngine.Random.Range(0,4);
 				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
 				newNum.transform.parent = FinalHolders[x].transform;
@@ -167,15 +166,15 @@ public class GameManagerExtreme : MonoBehaviour {
 	}
 	
 	IEnumerator ShowGameOverScreen(){
+		yield return new WaitForSeconds(1);
 		int count =0;
-		// Counts filled cells before the one second wait, so the game over check uses the board as
-		// it was when the coroutine started.
+		// Counts filled cells after the one second wait, so the game over check uses the board as
+		// it is then.
 		for(int i =0;i<56;i++){
 		if(Holders[i].transform.childCount>0){
 			count++;
 		}
 		}
-		yield return new WaitForSeconds(1);
 
 		// Game over only when all 56 cells hold a child; a full board with possible merges still
 		// ends the game.
@@ -264,19 +263,19 @@ public class GameManagerExtreme : MonoBehaviour {
 			
 		}	else if(_generatenewnumerstring == "4096"){
 			newNum = Instantiate(Number16384Prefab) as GameObject;
-			// Merges of 4096 and above all produce the 16384 tile and add 16386 points, and they
+			// Merges of 4096 and above all produce the 16384 tile and add 16384 points, and they
 			// create no new explosion.
-			Score = Score + 16386;
+			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "8192"){
 			newNum = Instantiate(Number16384Prefab) as GameObject;
-			Score = Score + 16386;
+			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "16384"){
 			newNum = Instantiate(Number16384Prefab) as GameObject;
-			Score = Score + 16386;
+			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 		}
 		
@@ -326,7 +325,8 @@ public class GameManagerExtreme : MonoBehaviour {
 		yield return new WaitForSeconds(1);;
 		Destroy(Scoretxt);
 		Destroy(Explosion);
-		Blocker.SetActive(false);
+		// While paused the blocker stays up.
+		Blocker.SetActive(PauseScreen.active);
 	}
 	
 	public static bool _movePublic = false;

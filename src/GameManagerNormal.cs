@@ -169,11 +169,13 @@ public class GameManagerNormal : MonoBehaviour
     }
 
     /// <summary>
-    /// Occupied cells are counted before the 1 s wait, so the result reflects the board at call
-    /// time. The game is over only when all 44 cells are occupied; otherwise the screen is hidden.
+    /// Occupied cells are counted after the 1 s wait, so the result reflects the board by then.
+    /// The game is over only when all 44 cells are occupied; otherwise the screen is hidden.
     /// </summary>
     IEnumerator ShowGameOverScreen()
     {
+        yield return new WaitForSeconds(1.0f);
+
         int count = 0;
         for (int i = 0; i < 44; i++)
         {
@@ -182,8 +184,6 @@ public class GameManagerNormal : MonoBehaviour
                 count++;
             }
         }
-
-        yield return new WaitForSeconds(1.0f);
 
         if (count == 44)
         {
@@ -297,19 +297,19 @@ public class GameManagerNormal : MonoBehaviour
         {
            
             newNum = Instantiate(Number16384Prefab);
-            Score += 16386;
+            Score += 16384;
             GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
         }
         else if (_generatenewnumerstring == "8192")
         {
             newNum = Instantiate(Number16384Prefab);
-            Score += 16386;
+            Score += 16384;
             GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
         }
         else if (_generatenewnumerstring == "16384")
         {
             newNum = Instantiate(Number16384Prefab);
-            Score += 16386;
+            Score += 16384;
             GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 
         }
@@ -354,7 +354,7 @@ public class GameManagerNormal : MonoBehaviour
 
     /// <summary>
     /// newNum must carry CollisionDetectionNormal. After 1 s, the score text and explosion are
-    /// removed and input is unblocked.
+    /// removed and input is unblocked, unless paused.
     /// </summary>
     IEnumerator ScoreShow()
     {
@@ -364,7 +364,8 @@ public class GameManagerNormal : MonoBehaviour
         yield return new WaitForSeconds(1.0f);
         Destroy(Scoretxt);
         Destroy(Explosion);
-        Blocker.SetActive(false);
+        // While paused the blocker stays up.
+        Blocker.SetActive(PauseScreen.active);
     }
 	// Update is called once per frame
 	void Update () {

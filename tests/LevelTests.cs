@@ -121,13 +121,33 @@ public class LevelTests : Play
 	}
 
 	[Theory]
-	[InlineData("Classic", 38)]
-	[InlineData("Normal", 44)]
-	[InlineData("Extreme", 56)]
-	public void GameOverShowsWithItsAdWhenASpawnFillsTheBoard(string mode, int cells)
+	[InlineData("Classic")]
+	[InlineData("Normal")]
+	[InlineData("Extreme")]
+	public void FourEqualTilesThatPartDuringTheWaitDontMerge(string mode)
 	{
 		Level(mode);
-		for (int i = 0; i < cells - 1; i++)
+		foreach (int cell in new[] { 0, 1, 2, 3 })
+			Place(cell, 1);
+		Program.Wait(0.1f);
+		Do("click 0 3");
+		Program.Wait(0.1f);
+		Do("click 1 3");
+		Program.Wait(2f);
+		Assert.Equal(new[] { "1", "1", "1", "1" }, new[] { 0, 1, 2, 10 }.Select(Value));
+		Assert.Equal("0", Text("txtScore"));
+		Assert.DoesNotContain("exception", output.ToString());
+	}
+
+	[Theory]
+	[InlineData("Classic", 38, 1)]
+	[InlineData("Normal", 44, 1)]
+	[InlineData("Extreme", 56, 1)]
+	[InlineData("Extreme", 56, 0)]
+	public void GameOverShowsWithItsAdWhenASpawnFillsTheBoard(string mode, int cells, int free)
+	{
+		Level(mode);
+		for (int i = 0; i < cells - free; i++)
 			Place(i, (i / 7 + i % 7) % 2 == 0 ? 16 : 32);
 		Do("key Z");
 		Program.Wait(0.5f);
@@ -136,6 +156,7 @@ public class LevelTests : Play
 		Program.Wait(0.6f);
 		Assert.NotNull(Find("GameOverScreen"));
 		Assert.Contains("ad: full-screen ad shown", output.ToString());
+		Assert.DoesNotContain("exception", output.ToString());
 	}
 
 	[Theory]
