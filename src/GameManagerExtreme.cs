@@ -122,40 +122,35 @@ public class GameManagerExtreme : MonoBehaviour {
 		// for 5 to 19, 2 for 3 or 4, 1 for fewer than 3. With 0 empty cells nothing spawns.
 		if(FinalHolders.Count == 56){
 			for(int x=0;x<15;x++){
-				int rnd1 = UnityEngine.Random.Range(0,4);
-				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
+				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
             }
 		}else if(FinalHolders.Count >=20 && FinalHolders.Count < 56){
 			for(int x=0;x<5;x++){
-				int rnd1 = UnityEngine.Random.Range(0,4);
-				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
+				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
 			}
 		}else if(FinalHolders.Count >=5 && FinalHolders.Count < 20){
 			for(int x=0;x<3;x++){
-				int rnd1 = UnityEngine.Random.Range(0,4);
-				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
+				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
 			}
 		}else if(FinalHolders.Count >=3 && FinalHolders.Count < 5){
 			for(int x=0;x<2;x++){
-				int rnd1 = UnityEngine.Random.Range(0,4);
-				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
+				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
 			}
 		}else if(FinalHolders.Count >=0 && FinalHolders.Count < 3){
 			for(int x=0;x<1 && x<FinalHolders.Count;x++){
-				int rnd1 = UnityEngine.Random.Range(0,4);
-				GameObject newNum = Instantiate(NumberGenerationList[rnd1]) as GameObject;
+				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
@@ -190,91 +185,91 @@ public class GameManagerExtreme : MonoBehaviour {
 	public void _generateNewPrefab() {
 		newNum=null;
 		if(_generatenewnumerstring == "1"){
-			newNum = Instantiate(Number4Prefab) as GameObject;
-			Explosion = Instantiate(Explosion1)as GameObject;
+			newNum = Instantiate(Number4Prefab);
+			Explosion = Instantiate(Explosion1);
 			Score = Score + 4;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "2"){
-			newNum = Instantiate(Number8Prefab) as GameObject;
-			Explosion = Instantiate(Explosion2)as GameObject;
+			newNum = Instantiate(Number8Prefab);
+			Explosion = Instantiate(Explosion2);
 			Score = Score + 8;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "4"){
-			newNum = Instantiate(Number16Prefab) as GameObject;
-			Explosion = Instantiate(Explosion4)as GameObject;
+			newNum = Instantiate(Number16Prefab);
+			Explosion = Instantiate(Explosion4);
 			Score = Score + 16;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "8"){
-			newNum = Instantiate(Number32Prefab) as GameObject;
-			Explosion = Instantiate(Explosion8)as GameObject;
+			newNum = Instantiate(Number32Prefab);
+			Explosion = Instantiate(Explosion8);
 			Score = Score + 32;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "16"){
-			newNum = Instantiate(Number64Prefab) as GameObject;
-			Explosion = Instantiate(Explosion16)as GameObject;
+			newNum = Instantiate(Number64Prefab);
+			Explosion = Instantiate(Explosion16);
 			Score = Score + 64;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "32"){
-			newNum = Instantiate(Number128Prefab) as GameObject;
-			Explosion = Instantiate(Explosion32)as GameObject;
+			newNum = Instantiate(Number128Prefab);
+			Explosion = Instantiate(Explosion32);
 			Score = Score + 128;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "64"){
-			newNum = Instantiate(Number256Prefab) as GameObject;
-			Explosion = Instantiate(Explosion64)as GameObject;
+			newNum = Instantiate(Number256Prefab);
+			Explosion = Instantiate(Explosion64);
 			Score = Score + 256;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "128"){
-			newNum = Instantiate(Number512Prefab) as GameObject;
-			Explosion = Instantiate(Explosion128)as GameObject;
+			newNum = Instantiate(Number512Prefab);
+			Explosion = Instantiate(Explosion128);
 			Score = Score + 512;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "256"){
-			newNum = Instantiate(Number1024Prefab) as GameObject;
-			Explosion = Instantiate(Explosion256)as GameObject;
+			newNum = Instantiate(Number1024Prefab);
+			Explosion = Instantiate(Explosion256);
 			Score = Score + 1024;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "512"){
-			newNum = Instantiate(Number2048Prefab) as GameObject;
-			Explosion = Instantiate(Explosion512)as GameObject;
+			newNum = Instantiate(Number2048Prefab);
+			Explosion = Instantiate(Explosion512);
 			Score = Score + 2048;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "1024"){
-			newNum = Instantiate(Number4096Prefab) as GameObject;
-			Explosion = Instantiate(Explosion1024)as GameObject;
+			newNum = Instantiate(Number4096Prefab);
+			Explosion = Instantiate(Explosion1024);
 			Score = Score + 4096;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "2048"){
-			newNum = Instantiate(Number8192Prefab) as GameObject;
-			Explosion = Instantiate(Explosion2048)as GameObject;
+			newNum = Instantiate(Number8192Prefab);
+			Explosion = Instantiate(Explosion2048);
 			Score = Score + 8192;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "4096"){
-			newNum = Instantiate(Number16384Prefab) as GameObject;
+			newNum = Instantiate(Number16384Prefab);
 			// Merges of 4096 and above all produce the 16384 tile and add 16384 points, and they
 			// create no new explosion.
 			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "8192"){
-			newNum = Instantiate(Number16384Prefab) as GameObject;
+			newNum = Instantiate(Number16384Prefab);
 			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 			
 		}	else if(_generatenewnumerstring == "16384"){
-			newNum = Instantiate(Number16384Prefab) as GameObject;
+			newNum = Instantiate(Number16384Prefab);
 			Score = Score + 16384;
 			GameObject.Find("txtScore").GetComponent<Text>().text = Score.ToString();
 		}
@@ -322,7 +317,7 @@ public class GameManagerExtreme : MonoBehaviour {
 		GameObject Scoretxt = Instantiate(newNum.GetComponent<CollisionDetectionExtreme>().ScoreText);
 		Scoretxt.transform.parent = temobj2.transform;
 		Scoretxt.transform.localPosition = new Vector3(0,0,0);
-		yield return new WaitForSeconds(1);;
+		yield return new WaitForSeconds(1);
 		Destroy(Scoretxt);
 		Destroy(Explosion);
 		// While paused the blocker stays up.
