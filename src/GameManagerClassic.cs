@@ -94,7 +94,6 @@ public class GameManagerClassic : MonoBehaviour {
 		temobj2 = null;
 
 		List<GameObject> temList7 = new List<GameObject>();
-		temList7.Clear (); 
 
 		for (int i = 0; i < Holders.Length; i++) { 
 			if (Holders [i].transform.childCount <= 0) { 
@@ -102,11 +101,9 @@ public class GameManagerClassic : MonoBehaviour {
 			} 
 		}
 
-		List<GameObject> temList5 = new List<GameObject>();
-		temList5.Clear ();
 		System.Random rnd = new System.Random ();
 		// Shuffling the empty holders puts new tiles in random cells.
-		temList5 = temList7.OrderBy (x => rnd.Next()).ToList ();
+		List<GameObject> temList5 = temList7.OrderBy (x => rnd.Next()).ToList ();
 
 		// An empty board gets 10 tiles, a board with 10 or more free cells gets 3, 5 to 9 free
 		// gets 2, and fewer gets 1. With 0 free, nothing spawns.

@@ -104,7 +104,6 @@ public class GameManagerExtreme : MonoBehaviour {
 	public void GenerateRandomNumbers(){
         temobj2 = null;
 		List<GameObject> ObjectsAvailable = new List<GameObject> ();
-		ObjectsAvailable.Clear();
 		for(int x =0;x<Holders.Length;x++){
 			// A cell is empty when its transform has no children; every tile, explosion or score
 			// text parented to a cell counts as filling it.
@@ -112,12 +111,10 @@ public class GameManagerExtreme : MonoBehaviour {
 				ObjectsAvailable.Add(Holders[x]);
 			}
 		}
-		List<GameObject> FinalHolders = new List<GameObject> ();
-		FinalHolders.Clear();
 		System.Random rnd = new System.Random();
 		// Shuffles the empty cells by sorting on a random key, so the first entries taken below
 		// are random distinct cells.
-		FinalHolders = ObjectsAvailable.OrderBy(x => rnd.Next()).ToList();
+		List<GameObject> FinalHolders = ObjectsAvailable.OrderBy(x => rnd.Next()).ToList();
 		// Spawn count depends on how many cells are empty: 15 on a fresh board, 5 for 20 to 55, 3
 		// for 5 to 19, 2 for 3 or 4, 1 for fewer than 3. With 0 empty cells nothing spawns.
 		if(FinalHolders.Count == 56){

@@ -91,7 +91,6 @@ public class GameManagerNormal : MonoBehaviour
         // merges until a new target is set.
         temobj2 = null;
         List<GameObject> AvailableList = new List<GameObject>();
-        AvailableList.Clear();
         for (int i = 0; i < Holders.Length; i++)
         {
             if(Holders[i].transform.childCount<=0)
@@ -100,13 +99,10 @@ public class GameManagerNormal : MonoBehaviour
             }
         }
 
-        List<GameObject> RandomList = new List<GameObject>();
-        RandomList.Clear();
-
         System.Random rnd = new System.Random();
         // Sorting by a random key shuffles the free cells, and the first N entries become the
         // spawn cells.
-        RandomList = AvailableList.OrderBy(x=>rnd.Next()).ToList();
+        List<GameObject> RandomList = AvailableList.OrderBy(x=>rnd.Next()).ToList();
 
         if(RandomList.Count==44)
        {
