@@ -93,63 +93,63 @@ public class GameManagerClassic : MonoBehaviour {
 		// Clearing the spawn spot lets the next merge claim its own holder.
 		temobj2 = null;
 
-		List<GameObject> temList7 = new List<GameObject>();
+		List<GameObject> AvailableList = new List<GameObject>();
 
 		for (int i = 0; i < Holders.Length; i++) { 
 			if (Holders [i].transform.childCount <= 0) { 
-				temList7.Add (Holders [i]); 
+				AvailableList.Add (Holders [i]); 
 			} 
 		}
 
 		System.Random rnd = new System.Random ();
 		// Shuffling the empty holders puts new tiles in random cells.
-		List<GameObject> temList5 = temList7.OrderBy (x => rnd.Next()).ToList ();
+		List<GameObject> RandomList = AvailableList.OrderBy (x => rnd.Next()).ToList ();
 
 		// An empty board gets 10 tiles, a board with 10 or more free cells gets 3, 5 to 9 free
 		// gets 2, and fewer gets 1. With 0 free, nothing spawns.
-		if (temList5.Count == 38) { 
+		if (RandomList.Count == 38) { 
 
 			for (int t = 0; t < 10; t++) {
 				// The upper bound of Random.Range for ints is exclusive, so this picks index 0 to
 				// 3.
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
-				genNewGameObject.transform.parent = temList5 [t].transform; 
+				genNewGameObject.transform.parent = RandomList [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f); 
 			}
 
-		} else if (temList5.Count >= 10 && temList5.Count < 38) {
+		} else if (RandomList.Count >= 10 && RandomList.Count < 38) {
 
 			for (int t = 0; t < 3; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
-				genNewGameObject.transform.parent = temList5 [t].transform; 
+				genNewGameObject.transform.parent = RandomList [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f);
 			}
 
-		} else if (temList5.Count >= 5 && temList5.Count < 10) {
+		} else if (RandomList.Count >= 5 && RandomList.Count < 10) {
 
 			for (int t = 0; t < 2; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
-				genNewGameObject.transform.parent = temList5 [t].transform; 
+				genNewGameObject.transform.parent = RandomList [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f); 
 			}
 
-		} else if (temList5.Count >= 3 && temList5.Count < 5) {
+		} else if (RandomList.Count >= 3 && RandomList.Count < 5) {
 
 			for (int t = 0; t < 1; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
-				genNewGameObject.transform.parent = temList5 [t].transform; 
+				genNewGameObject.transform.parent = RandomList [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f); 
 			}
 
-		} else if (temList5.Count >= 0 && temList5.Count < 3) {
+		} else if (RandomList.Count >= 0 && RandomList.Count < 3) {
 
-			for (int t = 0; t < 1 && t < temList5.Count; t++) {
+			for (int t = 0; t < 1 && t < RandomList.Count; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
-				genNewGameObject.transform.parent = temList5 [t].transform; 
+				genNewGameObject.transform.parent = RandomList [t].transform; 
 				genNewGameObject.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f); 
 			}
