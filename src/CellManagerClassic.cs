@@ -108,7 +108,7 @@ public class CellManagerClassic : MonoBehaviour {
 			// targets.
 			if(gameObject.GetComponent<CircleCollider2D>().radius == 2.2f){
 				GameManagerClassic.clickedobject2 = gameObject;
-				GameManagerClassic.temobj2 = gameObject;
+				GameManagerClassic.mergeHolder = gameObject;
 				AudioSource ClickSound2 = GetComponent<AudioSource>();
 				ClickSound2.clip = GameManagerClassicCall.GetComponent<GameManagerClassic>().Click2Sound;
 				ClickSound2.volume = 1.0f;

@@ -118,7 +118,7 @@ public class CellManagerExtreme : MonoBehaviour {
 			// exact float compare works because the value is only ever assigned, never computed.
 			if(gameObject.GetComponent<CircleCollider2D>().radius == 2.2f){
 				GameManagerExtreme.clickedobject2 = gameObject;
-				GameManagerExtreme.temobj2 = gameObject;
+				GameManagerExtreme.mergeHolder = gameObject;
 				AudioSource ClickSound2 = GetComponent<AudioSource>();
 				ClickSound2.clip = GameManagerExtremeCall.GetComponent<GameManagerExtreme>().Click2Sound;
 				ClickSound2.volume = 1.0f;

@@ -111,7 +111,7 @@ public class CellManagerNormal : MonoBehaviour {
 			// move and shows an error.
 			if(gameObject.GetComponent<CircleCollider2D>().radius == 2.2f){
 				GameManagerNormal.clickedobject2 = gameObject;
-				GameManagerNormal.temobj2 = gameObject;
+				GameManagerNormal.mergeHolder = gameObject;
 				AudioSource ClickSound2 = GetComponent<AudioSource>();
 				ClickSound2.clip = GameManagerNormalCall.GetComponent<GameManagerNormal>().Click2Sound;
 				ClickSound2.volume = 1.0f;

@@ -24,8 +24,8 @@ public class CollisionDetectionClassic : MonoBehaviour {
 		if(FinalList.Count >= 4){
 			// With no move target recorded, the group's first tile's parent cell becomes the place
 			// where the replacement appears.
-			if(GameManagerClassic.temobj2 == null){
-				GameManagerClassic.temobj2 = FinalList[0].gameObject.transform.parent.gameObject;
+			if(GameManagerClassic.mergeHolder == null){
+				GameManagerClassic.mergeHolder = FinalList[0].gameObject.transform.parent.gameObject;
 			}
 
 			// The tile value comes from its name with "(Clone)" stripped. Trim removes these

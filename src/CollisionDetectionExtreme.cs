@@ -23,8 +23,8 @@ public class CollisionDetectionExtreme : MonoBehaviour {
 		if(FinalList.Count >= 4){
 			// With no move target recorded, the replacement is placed at the parent cell of the
 			// group's first tile.
-			if(GameManagerExtreme.temobj2 == null){
-				GameManagerExtreme.temobj2 = FinalList[0].gameObject.transform.parent.gameObject;
+			if(GameManagerExtreme.mergeHolder == null){
+				GameManagerExtreme.mergeHolder = FinalList[0].gameObject.transform.parent.gameObject;
 			}
 
 			// The value is the name stripped of "Clone()" characters at both ends, for example

@@ -25,8 +25,8 @@ public class CollisionDetectionNormal : MonoBehaviour {
 			
 			// The first group to merge claims the holder of its first tile as the spawn spot, and
 			// later groups leave it alone until the manager clears it.
-			if (GameManagerNormal.temobj2 == null) { 
-				GameManagerNormal.temobj2 = FinalList [0].gameObject.transform.parent.gameObject; 
+			if (GameManagerNormal.mergeHolder == null) { 
+				GameManagerNormal.mergeHolder = FinalList [0].gameObject.transform.parent.gameObject; 
 			}
 
 			// Tile names come from prefab clones, so trimming the "(Clone)" letters leaves the

@@ -43,7 +43,7 @@ public class GameManagerClassic : MonoBehaviour {
 	GameObject [] NumberGenerationList = new GameObject[4];
 
 	public static string _generatenewnumerstring = null; 
-	public static GameObject temobj2 = null;
+	public static GameObject mergeHolder = null;
 	public static bool _movePublic = false;
 
 	/// <summary>
@@ -91,7 +91,7 @@ public class GameManagerClassic : MonoBehaviour {
 	{
 
 		// Clearing the spawn spot lets the next merge claim its own holder.
-		temobj2 = null;
+		mergeHolder = null;
 
 		List<GameObject> AvailableList = new List<GameObject>();
 
@@ -331,20 +331,20 @@ public class GameManagerClassic : MonoBehaviour {
 
 		// The explosion is placed at the merge holder, then moved under the board root so it is
 		// not destroyed together with that cell's contents.
-		Explosion.transform.parent = temobj2.transform; 
+		Explosion.transform.parent = mergeHolder.transform; 
 		Explosion.transform.localPosition = new Vector3 (0f, 0f, -0.6f); 
 		Explosion.transform.localScale = new Vector3 (3f, 3f, 1f); 
 		Explosion.transform.parent = Holders [0].transform.parent;
-		// ScoreShow reads newNum and temobj2 before yielding, so it has to start before temobj2 is
-		// cleared below.
+		// ScoreShow reads newNum and mergeHolder before yielding, so it has to start before
+		// mergeHolder is cleared below.
 		StartCoroutine (ScoreShow ()); 
 
 		if (newNum != null) { 
 			
-			newNum.transform.parent = temobj2.transform; 
+			newNum.transform.parent = mergeHolder.transform; 
 			newNum.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 			newNum.transform.localScale = new Vector3 (3f, 3f, 1f);
-			temobj2 = null;
+			mergeHolder = null;
 
 			// Tiles of 256 and above give their points and then disappear instead of staying on
 			// the board.
@@ -363,7 +363,7 @@ public class GameManagerClassic : MonoBehaviour {
 		// The floating score comes from the CollisionDetectionClassic of the new tile, so every
 		// tile prefab needs that component.
 		GameObject Scoretxt = Instantiate (newNum.GetComponent<CollisionDetectionClassic> ().ScoreText);
-		Scoretxt.transform.parent = temobj2.transform; 
+		Scoretxt.transform.parent = mergeHolder.transform; 
 		Scoretxt.transform.localPosition = new Vector3 (0f, 0f, 0f); 
 
 		yield return new WaitForSeconds (1f); 
@@ -383,7 +383,7 @@ public class GameManagerClassic : MonoBehaviour {
 
 		// Work waits until a merge has both flagged itself and claimed a holder. The flag is
 		// cleared after a single run.
-		if (_genratenewnumberbool == true && temobj2 != null) {
+		if (_genratenewnumberbool == true && mergeHolder != null) {
 
 			if (_generatenewnumerstring != null) {
 

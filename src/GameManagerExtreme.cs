@@ -69,7 +69,7 @@ public class GameManagerExtreme : MonoBehaviour {
 	public static List<GameObject> additionList = new List<GameObject>();
 	public static bool _genratenewnumberbool = false;
 	public static string _generatenewnumerstring = null;
-	public static GameObject temobj2 = null;
+	public static GameObject mergeHolder = null;
 
 	private GameObject[] NumberGenerationList = new GameObject[4];
 
@@ -102,7 +102,7 @@ public class GameManagerExtreme : MonoBehaviour {
 
 	//This method generates and places the random numbers at random positions in holders.
 	public void GenerateRandomNumbers(){
-        temobj2 = null;
+        mergeHolder = null;
 		List<GameObject> ObjectsAvailable = new List<GameObject> ();
 		for(int x =0;x<Holders.Length;x++){
 			// A cell is empty when its transform has no children; every tile, explosion or score
@@ -281,7 +281,7 @@ public class GameManagerExtreme : MonoBehaviour {
 		// The explosion is first parented to the merge cell only to take its position, then moved
 		// under the board's parent so it is not a child of the cell and does not count as an
 		// occupant.
-		Explosion.transform.parent = temobj2.transform;
+		Explosion.transform.parent = mergeHolder.transform;
 		Explosion.transform.localPosition = new Vector3(0,0,-0.6f);
 		Explosion.transform.localScale = new Vector3(3,3,1);
 		
@@ -290,12 +290,12 @@ public class GameManagerExtreme : MonoBehaviour {
 		StartCoroutine(ScoreShow());
 
 		if(newNum != null){
-			newNum.transform.parent = temobj2.transform;
+			newNum.transform.parent = mergeHolder.transform;
 			newNum.transform.localPosition = new Vector3(0,0,0);
 			newNum.transform.localScale = new Vector3(3,3,1);
-			// temobj2 is cleared here, yet ScoreShow was already started and used it synchronously
+			// mergeHolder is cleared here, yet ScoreShow was already started and used it synchronously
 			// before its first yield.
-			temobj2 = null;	
+			mergeHolder = null;	
 			// The prefab name minus "(Clone)" characters is parsed as the tile value, so prefab
 			// names must be plain numbers; tiles of 2048 or more are removed right after being
 			// placed, freeing the cell.
@@ -312,7 +312,7 @@ public class GameManagerExtreme : MonoBehaviour {
 	/// </summary>
 	IEnumerator ScoreShow(){
 		GameObject Scoretxt = Instantiate(newNum.GetComponent<CollisionDetectionExtreme>().ScoreText);
-		Scoretxt.transform.parent = temobj2.transform;
+		Scoretxt.transform.parent = mergeHolder.transform;
 		Scoretxt.transform.localPosition = new Vector3(0,0,0);
 		yield return new WaitForSeconds(1);
 		Destroy(Scoretxt);
@@ -333,7 +333,7 @@ public class GameManagerExtreme : MonoBehaviour {
 		
 		// Waits until both the flag and the target cell are set; the flag is cleared even when no
 		// value string is given, dropping that request.
-		if(_genratenewnumberbool && temobj2 != null){
+		if(_genratenewnumberbool && mergeHolder != null){
 			if(_generatenewnumerstring!=null){
 				_generateNewPrefab();
 			}

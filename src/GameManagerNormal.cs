@@ -27,7 +27,7 @@ public class GameManagerNormal : MonoBehaviour
     public static bool _genratenewnumberbool = false;
     public static string _generatenewnumerstring = null;
     public GameObject Blocker;
-    public static GameObject temobj2 = null;
+    public static GameObject mergeHolder = null;
     public static bool _movePublic = false;
     public static GameObject PublicBlocker;
     public GameObject[] Holders = new GameObject[44];
@@ -87,9 +87,9 @@ public class GameManagerNormal : MonoBehaviour
     /// </summary>
     public void GenerateRandomNumbers()
     {
-        // Update applies a merge only while temobj2 is non-null, so clearing it here holds off
+        // Update applies a merge only while mergeHolder is non-null, so clearing it here holds off
         // merges until a new target is set.
-        temobj2 = null;
+        mergeHolder = null;
         List<GameObject> AvailableList = new List<GameObject>();
         for (int i = 0; i < Holders.Length; i++)
         {
@@ -317,22 +317,22 @@ public class GameManagerNormal : MonoBehaviour
 
         // Setting Transform.parent keeps the world position. The explosion is placed on the target
         // cell, then moved under the holders' parent so it never counts as a child of the cell.
-        Explosion.transform.parent = temobj2.transform;
+        Explosion.transform.parent = mergeHolder.transform;
         // A z of -0.6 places the explosion in front of the tile.
         Explosion.transform.localPosition = new Vector3(0, 0,-0.6f);
         Explosion.transform.localScale = new Vector3(3, 3, 1);
         Explosion.transform.parent = Holders[0].transform.parent;
 
        // A coroutine runs synchronously up to its first yield. ScoreShow therefore reads newNum
-       // and temobj2 here, and it must stay before temobj2 is cleared.
+       // and mergeHolder here, and it must stay before mergeHolder is cleared.
        StartCoroutine(ScoreShow());
 
        if (newNum != null)
        {
-           newNum.transform.parent = temobj2.transform;
+           newNum.transform.parent = mergeHolder.transform;
            newNum.transform.localPosition = new Vector3(0, 0, 0);
            newNum.transform.localScale = new Vector3(3, 3, 1);
-           temobj2 = null;
+           mergeHolder = null;
            // A clone is named "<prefab>(Clone)", and trimming these characters from both ends
            // leaves the number: "512(Clone)" becomes "512". Prefab names must be digits only, or
            // Parse throws. Tiles of 512 or more are removed, freeing the cell.
@@ -355,7 +355,7 @@ public class GameManagerNormal : MonoBehaviour
     IEnumerator ScoreShow()
     {
         GameObject Scoretxt = Instantiate(newNum.GetComponent<CollisionDetectionNormal>().ScoreText);
-        Scoretxt.transform.parent = temobj2.transform;
+        Scoretxt.transform.parent = mergeHolder.transform;
         Scoretxt.transform.localPosition = new Vector3(0, 0, 0);
         yield return new WaitForSeconds(1.0f);
         Destroy(Scoretxt);
@@ -374,7 +374,7 @@ public class GameManagerNormal : MonoBehaviour
 
         // Runs only once both the flag and the target cell are set. The flag is cleared even when
         // the string is null, which drops that request.
-        if (_genratenewnumberbool && temobj2!=null)
+        if (_genratenewnumberbool && mergeHolder!=null)
         {
             if (_generatenewnumerstring != null)
                 _generateNewPrefab();
@@ -424,7 +424,7 @@ public class GameManagerNormal : MonoBehaviour
     }
     /// <summary>
     /// Reloading the scene does not reset statics. Start rewrites PublicHolders, and the first
-    /// spawn clears temobj2.
+    /// spawn clears mergeHolder.
     /// </summary>
     public void Restart()
     {
