@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class CellManagerExtreme : MonoBehaviour {
 	
 	GameObject GameManagerExtremeCall;
-	GameObject TempEmptyObj;
 	bool _move;
 	public static bool _allowgen = true;
 		

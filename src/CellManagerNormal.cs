@@ -8,7 +8,6 @@ using System.Collections.Generic;
 public class CellManagerNormal : MonoBehaviour {
 
 	GameObject GameManagerNormalCall;//--Call Game manager for sound use
-	GameObject TempEmptyObj;
 	bool _move;
 	public static bool _allowgen = true;
 	void Start(){
