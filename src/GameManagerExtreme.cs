@@ -178,7 +178,7 @@ public class GameManagerExtreme : MonoBehaviour {
 
 	}
 	
-	//GGenerating a psecific number from the users' number collision
+	//Generating a specific number from the users' number collision
 	public void _generateNewPrefab() {
 		newNum=null;
 		if(_generatenewnumerstring == "1"){
@@ -273,10 +273,10 @@ public class GameManagerExtreme : MonoBehaviour {
 		
 		// Assumes the new tile prefab carries an AudioSource; newNum is null here for any string
 		// not listed above, which throws.
-		AudioSource temp = newNum.GetComponent<AudioSource>();
-		temp.clip = PointUp;
-		temp.volume = 1;
-		temp.Play();
+		AudioSource NumberGenMusic = newNum.GetComponent<AudioSource>();
+		NumberGenMusic.clip = PointUp;
+		NumberGenMusic.volume = 1;
+		NumberGenMusic.Play();
 		
 		// The explosion is first parented to the merge cell only to take its position, then moved
 		// under the board's parent so it is not a child of the cell and does not count as an

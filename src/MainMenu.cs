@@ -15,7 +15,7 @@ public class MainMenu : MonoBehaviour {
     /// Counts presses of Yes on the exit panel. The first press shows the full-screen ad and the
     /// second quits.
     /// </summary>
-    int i;
+    int yesPresses;
 
 
 	// Use this for initialization
@@ -118,12 +118,12 @@ public class MainMenu : MonoBehaviour {
     public void btnYes()
     {
         
-        if (i == 0)
+        if (yesPresses == 0)
         {
             AdmobMIRETRA_Interstitial._showInterstitialImmediately();
-            i = 1;
+            yesPresses = 1;
         }
-        else if (i == 1)
+        else if (yesPresses == 1)
         {
             Application.Quit();
         }
