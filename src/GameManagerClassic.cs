@@ -107,7 +107,7 @@ public class GameManagerClassic : MonoBehaviour {
 
 		// An empty board gets 10 tiles, a board with 10 or more free cells gets 3, 5 to 9 free
 		// gets 2, and fewer gets 1. With 0 free, nothing spawns.
-		if (RandomList.Count == 38) { 
+		if (RandomList.Count == Holders.Length) { 
 
 			for (int t = 0; t < 10; t++) {
 				// The upper bound of Random.Range for ints is exclusive, so this picks index 0 to
@@ -118,7 +118,7 @@ public class GameManagerClassic : MonoBehaviour {
 				genNewGameObject.transform.localScale = new Vector3 (3f, 3f, 1f); 
 			}
 
-		} else if (RandomList.Count >= 10 && RandomList.Count < 38) {
+		} else if (RandomList.Count >= 10 && RandomList.Count < Holders.Length) {
 
 			for (int t = 0; t < 3; t++) {
 				GameObject genNewGameObject = Instantiate (NumberGenerationList [UnityEngine.Random.Range (0, 4)]); 
@@ -168,14 +168,14 @@ public class GameManagerClassic : MonoBehaviour {
 		// count as free.
 		int count = 0; 
 
-		for (int i = 0; i < 38; i++) { 
+		for (int i = 0; i < Holders.Length; i++) { 
 			if (Holders [i].transform.childCount > 0) { 
 				count++;  
 			} 
 		}
 
 		// The game is over only when all 38 holders are filled.
-		if (count == 38){
+		if (count == Holders.Length){
 			GameOverScreen.SetActive (true); 
 		} else {
 			GameOverScreen.SetActive (false); 

@@ -117,14 +117,14 @@ public class GameManagerExtreme : MonoBehaviour {
 		List<GameObject> FinalHolders = ObjectsAvailable.OrderBy(x => rnd.Next()).ToList();
 		// Spawn count depends on how many cells are empty: 15 on a fresh board, 5 for 20 to 55, 3
 		// for 5 to 19, 2 for 3 or 4, 1 for fewer than 3. With 0 empty cells nothing spawns.
-		if(FinalHolders.Count == 56){
+		if(FinalHolders.Count == Holders.Length){
 			for(int x=0;x<15;x++){
 				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
 				newNum.transform.localPosition = new Vector3(0,0,0);
 				newNum.transform.localScale = new Vector3(3,3,1);
             }
-		}else if(FinalHolders.Count >=20 && FinalHolders.Count < 56){
+		}else if(FinalHolders.Count >=20 && FinalHolders.Count < Holders.Length){
 			for(int x=0;x<5;x++){
 				GameObject newNum = Instantiate(NumberGenerationList[UnityEngine.Random.Range(0,4)]);
 				newNum.transform.parent = FinalHolders[x].transform;
@@ -162,7 +162,7 @@ public class GameManagerExtreme : MonoBehaviour {
 		int count =0;
 		// Counts filled cells after the one second wait, so the game over check uses the board as
 		// it is then.
-		for(int i =0;i<56;i++){
+		for(int i =0;i<Holders.Length;i++){
 		if(Holders[i].transform.childCount>0){
 			count++;
 		}
@@ -170,7 +170,7 @@ public class GameManagerExtreme : MonoBehaviour {
 
 		// Game over only when all 56 cells hold a child; a full board with possible merges still
 		// ends the game.
-		if (count == 56) {
+		if (count == Holders.Length) {
 			GameOverScreen.SetActive(true);
 		} else {
 			GameOverScreen.SetActive(false);

@@ -104,7 +104,7 @@ public class GameManagerNormal : MonoBehaviour
         // spawn cells.
         List<GameObject> RandomList = AvailableList.OrderBy(x=>rnd.Next()).ToList();
 
-        if(RandomList.Count==44)
+        if(RandomList.Count==Holders.Length)
        {
            for (int i = 0; i < 12; i++)
             {
@@ -116,7 +116,7 @@ public class GameManagerNormal : MonoBehaviour
                 obj.transform.localScale = new Vector3(3, 3, 1);
             }
         }
-        else if(10 <= RandomList.Count && RandomList.Count < 44)
+        else if(10 <= RandomList.Count && RandomList.Count < Holders.Length)
        {
             for (int i = 0; i < 3; i++)
             {
@@ -173,7 +173,7 @@ public class GameManagerNormal : MonoBehaviour
         yield return new WaitForSeconds(1.0f);
 
         int count = 0;
-        for (int i = 0; i < 44; i++)
+        for (int i = 0; i < Holders.Length; i++)
         {
             if (Holders[i].transform.childCount > 0)
             {
@@ -181,7 +181,7 @@ public class GameManagerNormal : MonoBehaviour
             }
         }
 
-        if (count == 44)
+        if (count == Holders.Length)
         {
             GameOverScreen.SetActive(true);
         }
